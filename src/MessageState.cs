@@ -1,0 +1,1 @@
+public enum MessageState { OK, YES, NO, RATED, REMIND, DECLINED, CLOSED }

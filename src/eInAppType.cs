@@ -1,0 +1,7 @@
+public enum eInAppType : byte
+{
+    None,
+    RemoveAds,
+    LevelBritain,
+    LevelItaly
+}
