@@ -124,3 +124,5 @@ public class AnalyticsManager : Singleton<AnalyticsManager>
         }
     }
 }
+
+public delegate void ConfigUpdateHandler(YandexAppMetricaConfig config);
