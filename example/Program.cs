@@ -81,14 +81,14 @@ public static class Program
         }
     }
 
-    /// <summary>The active scene, then each active object's text, button and playing audio.</summary>
+    /// <summary>The active scene, then each active object's visible text, its button and its playing audio.</summary>
     private static void Look()
     {
         Console.WriteLine("scene " + Engine.ActiveSceneName);
         foreach (var go in Engine.AllObjects().Where(g => g.activeInHierarchy))
         {
             var text = go.GetComponent<Text>();
-            if (text != null) Console.WriteLine("text " + go.name + ": " + text.text.Replace("\n", " ").Trim());
+            if (text != null && text.color.a > 0) Console.WriteLine("text " + go.name + ": " + text.text.Replace("\n", " ").Trim());
             if (go.GetComponent<Button>() != null) Console.WriteLine("button " + go.name);
             foreach (var audio in go.GetComponents<AudioSource>().Where(a => a.isPlaying))
                 Console.WriteLine("audio " + audio.clip);

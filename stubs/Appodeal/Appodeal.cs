@@ -105,10 +105,10 @@ namespace AppodealAds.Unity.Api
     {
         public enum LogLevel { None, Debug, Verbose }
 
-        public const int INTERSTITIAL = 3;
-        public const int BANNER = 4;
-        public const int BANNER_BOTTOM = 8;
-        public const int REWARDED_VIDEO = 128;
+        public const int INTERSTITIAL = 1;
+        public const int BANNER = 2;
+        public const int BANNER_BOTTOM = 4;
+        public const int REWARDED_VIDEO = 8;
 
         private static IAppodealAdsClient s_client;
 
