@@ -263,7 +263,7 @@ public static partial class Scenes
     {
         var environment = Obj("Environment");
         var clouds = Obj("Clouds", environment);
-        for (int i = 1; i <= 3; i++)
+        for (int i = 1; i <= 5; i++)
         {
             var cloud = Obj("Cloud" + i, clouds, "BackgroundObject", false);
             cloud.transform.position = new Vector3(cameraX + 12, 3, 5);
@@ -272,7 +272,7 @@ public static partial class Scenes
         }
         environment.AddComponent<EnvironmentManager>().backgroundPools = new[]
         {
-            new BackgroundPool { pool = clouds, objectSpeed = 2, minDelay = 2, maxDelay = 4, minStartDelay = 0, maxStartDelay = 1,
+            new BackgroundPool { pool = clouds, objectSpeed = 4, minDelay = 2, maxDelay = 4, minStartDelay = 0, maxStartDelay = 1,
                 direction = new Vector3(-1, 0, 0), movingOnGamePause = !level }
         };
         var collector = Obj("BackgroundCollector", environment);

@@ -193,6 +193,7 @@ public class UILevelButton : MonoBehaviour
             m_dataLoader = Singleton<DataLoader>.Instance;
         }
         m_dataLoader.UserProgress.unlockLevel(LevelType);
+        m_dataLoader.SaveUserProgress();
         Singleton<GameManager>.Instance.updateUILevelSelectMenu();
         AudioManager.playSoundEffect(AudioManager.levelUnlockSFX);
     }
