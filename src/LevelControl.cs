@@ -123,7 +123,7 @@ public class LevelControl : Singleton<LevelControl> {
             m_dataLoader.UserProgress.getCollectibles(currentLevel) >= nextLevel.UnlockRequirements) {
 
             yield return new WaitForSeconds(1.5f);
-            Singleton<UINotificationLevelUnlock>.Instance.showLevelUnlockNotification(currentLevel);
+            Singleton<UINotificationLevelUnlock>.Instance.showLevelUnlockNotification(nextLevel.Type);
         }
         yield return new WaitForEndOfFrame();
     }
