@@ -82,6 +82,21 @@ public class LevelJobs
     }
 
     [Fact]
+    public void A_square_side_and_a_triangle_kill_too_while_jumps_and_the_other_side_carry_past()
+    {
+        float DiedAt(string play)
+        {
+            var game = Played();
+            game.Run(Egypt + play + ";quit");
+            return Game.Level(game.Progress(), eLevelType.EgyptLevel).Complete;
+        }
+        Assert.InRange(DiedAt("wait 3"), 19, 21);
+        Assert.InRange(DiedAt("wait 0.7;hold jump 0.05;wait 3"), 35, 37);
+        Assert.InRange(DiedAt("wait 0.7;hold jump 0.7;wait 3"), 53, 55);
+        Assert.InRange(DiedAt("hold teleport 0.1;wait 2;hold teleport 0.1;wait 2"), 53, 55);
+    }
+
+    [Fact]
     public void Completing_the_level_shows_the_popup_saves_100_and_returns_to_the_level_select()
     {
         var game = Played();

@@ -1,0 +1,252 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.Purchasing;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+/// <summary>The rules the jobs rest on, called in this process on the engine stand-in.</summary>
+public class Rules
+{
+    static Rules()
+    {
+        var path = Path.Combine(Path.GetTempPath(), "game-rules-" + Guid.NewGuid().ToString("N"));
+        Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", path);
+    }
+
+    public Rules() { PlayerPrefs.DeleteAll(); }
+
+    static UserProgress Progress()
+    {
+        var progress = Game.DefaultProgress();
+        progress.SetCurrentLevel(eLevelType.EgyptLevel);
+        return progress;
+    }
+
+    [Fact]
+    public void UserProgress_finds_next_and_previous_levels_unlocks_and_answers_unknown_levels()
+    {
+        var p = Progress();
+        Assert.Equal(eLevelType.JapanLevel, p.getNextLevel(eLevelType.EgyptLevel).Type);
+        Assert.Equal(eLevelType.None, p.getNextLevel(eLevelType.BritainLevel).Type);
+        Assert.Equal(eLevelType.EgyptLevel, p.getPrevLevel(eLevelType.JapanLevel).Type);
+        Assert.Equal(eLevelType.None, p.getPrevLevel(eLevelType.EgyptLevel).Type);
+        Assert.False(p.isNextLevelUnlocked(eLevelType.EgyptLevel));
+        Assert.True(p.isNextLevelUnlocked(eLevelType.JapanLevel));
+        Assert.False(p.isNextLevelUnlocked(eLevelType.BritainLevel));
+        p.unlockLevel(eLevelType.JapanLevel);
+        Assert.True(p.isLevelUnlocked(eLevelType.JapanLevel));
+        Game.Level(p, eLevelType.EgyptLevel).Collectibles = 30;
+        Assert.Equal(30, p.getPreviousLevelCollectibles(eLevelType.JapanLevel));
+        Assert.Equal(696969, p.getPreviousLevelCollectibles(eLevelType.EgyptLevel));
+        Assert.Equal(696969, p.getCollectibles(eLevelType.None));
+        Assert.Equal(696969, p.getLevelUnlockRequirements(eLevelType.None));
+        Assert.False(p.isLevelUnlocked(eLevelType.None));
+    }
+
+    [Fact]
+    public void UserProgress_counts_on_the_current_level_and_keeps_the_best_completion()
+    {
+        var p = Progress();
+        p.SetCurrentLevel(eLevelType.FranceLevel);
+        p.increaseAttempts();
+        p.increaseJumps();
+        p.increaseTeleports();
+        p.increaseCollectibles(3);
+        LevelPercentage.percentage = 40.6f;
+        p.increaseLevelCompletion();
+        LevelPercentage.percentage = 30f;
+        p.increaseLevelCompletion();
+        Assert.Equal(41f, p.getLevelCompletion(eLevelType.FranceLevel));
+        Assert.Equal((1, 1, 1, 3), (p.getAttempts(eLevelType.FranceLevel), p.getJumps(eLevelType.FranceLevel),
+            p.getTeleports(eLevelType.FranceLevel), p.getCollectibles(eLevelType.FranceLevel)));
+        Assert.Equal(0, p.getAttempts(eLevelType.EgyptLevel));
+    }
+
+    static Dictionary<string, Dictionary<string, string>> Parse(string text)
+    {
+        Dictionary<string, Dictionary<string, string>> result = new Dictionary<string, Dictionary<string, string>>();
+        new CSVParser().Parse(text, d => result = d);
+        return result;
+    }
+
+    [Fact]
+    public void CSVParser_reads_quoted_fields_and_refuses_ragged_or_empty_text()
+    {
+        var table = Parse("key,English,Russian\r\na,\"x, y\",b\nq,\"say \"\"hi\"\"\",c\nn,\"two\nlines\",d");
+        Assert.Equal("x, y", table["English"]["a"]);
+        Assert.Equal("say \"hi\"", table["English"]["q"]);
+        Assert.Equal("two\nlines", table["English"]["n"]);
+        Assert.Equal("d", table["Russian"]["n"]);
+        Assert.Null(Parse("key,English\na,b,c\n"));
+        Assert.Null(Parse(""));
+    }
+
+    [Fact]
+    public void Localizator_reads_the_shipped_table_in_the_system_language()
+    {
+        var culture = CultureInfo.CurrentUICulture;
+        try
+        {
+            CultureInfo.CurrentUICulture = new CultureInfo("en-US");
+            Localizator.Refresh();
+            Assert.Equal("OK", Localizator.Get("btn_ok"));
+            Assert.Equal("no_such_key", Localizator.Get("no_such_key"));
+            CultureInfo.CurrentUICulture = new CultureInfo("ru-RU");
+            Localizator.Refresh();
+            Assert.Equal("ОК", Localizator.Get("btn_ok"));
+            CultureInfo.CurrentUICulture = new CultureInfo("de-DE");
+            Localizator.Refresh();
+            Assert.Equal("BUY", Localizator.Get("btn_buy"));
+        }
+        finally
+        {
+            CultureInfo.CurrentUICulture = culture;
+            Localizator.Refresh();
+        }
+    }
+
+    [Fact]
+    public void UserProfileUtils_saves_and_loads_progress_through_PlayerPrefs()
+    {
+        var p = Progress();
+        p.GameIsRated = true;
+        Game.Level(p, eLevelType.ItalyLevel).Complete = 12.5f;
+        UserProfileUtils.Save(p, "progress-test");
+        var loaded = UserProfileUtils.Load<UserProgress>("progress-test");
+        Assert.True(loaded.GameIsRated);
+        Assert.Equal(12.5f, Game.Level(loaded, eLevelType.ItalyLevel).Complete);
+        Assert.Null(UserProfileUtils.Load<UserProgress>("missing").GameLevels);
+    }
+
+    [Fact]
+    public void DataLoader_gives_a_new_save_the_five_default_levels_and_reads_the_version()
+    {
+        var loader = new GameObject("DataLoader").AddComponent<DataLoader>();
+        try
+        {
+            var p = loader.UserProgress;
+            Assert.Equal(new[] { eLevelType.EgyptLevel, eLevelType.JapanLevel, eLevelType.FranceLevel, eLevelType.ItalyLevel, eLevelType.BritainLevel },
+                p.GameLevels.Select(l => l.Type));
+            Assert.Equal(new[] { 50, 100, 150, 200, 250 }, p.GameLevels.Select(l => l.UnlockRequirements));
+            Assert.Equal(new[] { true, false, true, false, false }, p.GameLevels.Select(l => l.Unlocked));
+            Assert.Same(p.GameLevels[0], p.LevelCurrent);
+            Assert.Equal("ver.1.0", loader.Version);
+            Assert.Equal(AppStore.GooglePlay, loader.AppStore);
+        }
+        finally { Done(loader.gameObject); }
+    }
+
+    static void Done(GameObject go)
+    {
+        UnityEngine.Object.Destroy(go);
+        Engine.Step();
+    }
+
+    static bool RateReminderShown(params (string key, object value)[] prefs)
+    {
+        PlayerPrefs.DeleteAll();
+        foreach (var (key, value) in prefs)
+        {
+            if (value is int i) PlayerPrefs.SetInt(key, i);
+            else PlayerPrefs.SetString(key, ((DateTime)value).ToString("M/d/yyyy", CultureInfo.InvariantCulture));
+        }
+        var go = new GameObject("RateNotifier", typeof(NativeController), typeof(NativePopupManager), typeof(RateNotifier));
+        Engine.Step();
+        go.GetComponent<RateNotifier>().checkRateUsNotify();
+        Done(go);
+        bool shown = AndroidDialog.Answer(false);
+        while (AndroidDialog.Answer(false)) { }
+        return shown;
+    }
+
+    [Fact]
+    public void Rate_reminder_needs_five_launches_within_three_days_and_no_delay_or_finish()
+    {
+        var today = DateTime.Today;
+        Assert.True(RateReminderShown(("RateNotifier-LastDate", today.AddDays(-2)), ("RateNotifier-TotalPlays", 4)));
+        Assert.False(RateReminderShown(("RateNotifier-LastDate", today.AddDays(-2)), ("RateNotifier-TotalPlays", 3)));
+        Assert.False(RateReminderShown(("RateNotifier-LastDate", today.AddDays(-3)), ("RateNotifier-TotalPlays", 9)));
+        Assert.Equal(1, PlayerPrefs.GetInt("RateNotifier-TotalPlays"));
+        Assert.False(RateReminderShown(("RateNotifier-LastDate", today), ("RateNotifier-TotalPlays", 4), ("RateNotifier-DelayDate", today.AddDays(-6))));
+        Assert.True(RateReminderShown(("RateNotifier-LastDate", today), ("RateNotifier-TotalPlays", 4), ("RateNotifier-DelayDate", today.AddDays(-7))));
+        Assert.False(RateReminderShown(("RateNotifier-LastDate", today), ("RateNotifier-TotalPlays", 4), ("RateNotifier-Finished", 1)));
+    }
+
+    [Fact]
+    public void Store_and_ads_refuse_purchases_and_owning_remove_ads_stops_interstitials_and_banners()
+    {
+        var output = new StringWriter();
+        var console = Console.Out;
+        var objects = new List<GameObject>();
+        GameObject Manager<T>() where T : Component
+        {
+            var go = new GameObject(typeof(T).Name, typeof(DontDestroyObject), typeof(T));
+            objects.Add(go);
+            return go;
+        }
+        try
+        {
+            Console.SetOut(output);
+            Manager<DataLoader>();
+            Manager<AnalyticsManager>();
+            var ads = Manager<AdsManager>().GetComponent<AdsManager>();
+            var store = Manager<InAppManager>().GetComponent<InAppManager>();
+            Engine.Step();
+            var results = new List<bool>();
+            store.BuyProductID(eInAppType.RemoveAds, results.Add);
+            store.BuyProductID(eInAppType.None, results.Add);
+            Assert.Equal(new[] { false, false }, results);
+            Assert.False(store.IsInAppPurchased(eInAppType.RemoveAds));
+
+            ads.ShowInterstitial(results.Add);
+            Engine.Step();
+            Assert.Equal(true, results.Last());
+            Assert.True(ads.AdsLastSeen > DateTime.UtcNow.AddMinutes(-1));
+
+            UnityPurchasing.MarkOwned("remove_ads");
+            int owned = output.ToString().Length;
+            Assert.True(store.IsInAppPurchased(eInAppType.RemoveAds));
+            ads.ShowInterstitial(results.Add);
+            Assert.Equal(false, results.Last());
+            Engine.RegisterScene(2, NAMES.SCENE_LEVEL_EGYPT, () => { });
+            SceneManager.LoadScene(2);
+            Engine.Step();
+            var afterOwning = output.ToString().Substring(owned);
+            Assert.Contains("[Appodeal] banner hidden", afterOwning);
+            Assert.DoesNotContain("[Appodeal] banner shown", afterOwning);
+            Assert.Equal(1, MenuJobs.Count(output.ToString(), "[Appodeal] interstitial shown"));
+        }
+        finally
+        {
+            Console.SetOut(console);
+            foreach (var go in objects) UnityEngine.Object.Destroy(go);
+            Engine.Step();
+        }
+    }
+
+    [Fact]
+    public void ObstacleDistanceTester_lays_test_obstacles_out_at_the_set_spacing()
+    {
+        var parent = new GameObject("Level");
+        var first = new GameObject("First");
+        first.transform.position = new Vector3(0, 1, 0);
+        var second = new GameObject("Second");
+        second.transform.position = new Vector3(0, -1, 0);
+        var tester = new GameObject("Tester").AddComponent<ObstacleDistanceTester>();
+        tester.levelParent = parent;
+        tester.firstTestObstacle = first;
+        tester.firstObstacleDistance = new Vector3(5, 0.5f, 0);
+        tester.secondTestObstacle = second;
+        tester.secondObstacleDistance = new Vector3(3, 0, 0);
+        tester.obstaclesNumber = 2;
+        Engine.Step();
+        var laid = parent.transform.Cast<Transform>().Select(t => (t.name, t.position.x, t.position.y)).ToArray();
+        Assert.Equal(new[] { ("First", 5f, 1f), ("First", 10f, 1.5f), ("Second", 15f, 0f), ("Second", 18f, 0f), ("Second", 21f, 0f) }, laid);
+        foreach (var go in new[] { parent, first, second, tester.gameObject }) UnityEngine.Object.Destroy(go);
+        Engine.Step();
+    }
+}
