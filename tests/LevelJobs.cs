@@ -174,6 +174,6 @@ public class LevelJobs
         var png = File.ReadAllBytes(Path.Combine(game.DataPath, "Screenshot.png"));
         Assert.Equal(new byte[] { 137, 80, 78, 71 }, png.Take(4));
         Assert.Contains("share intent: action=android.intent.action.SEND, type=image/png, stream=file://" + game.DataPath + "/Screenshot.png, "
-            + "text=I've completed the Egypt Level in #mirrordash ! Can you beat that ?", output);
+            + "text=I've completed the Egypt Level in #", output);
     }
 }

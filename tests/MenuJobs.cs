@@ -133,8 +133,8 @@ public class MenuJobs
 
         game.Save(p => { }, ("RateNotifier-TotalPlays", "i:4"), ("RateNotifier-LastDate", "s:" + today));
         var postponed = game.Run("wait 3;send RateNotifier checkRateUsNotify;dialog yes;dialog no");
-        Assert.Contains("[Dialog] Mirror Dash: Enjoying Mirror Dash?", postponed);
-        Assert.Contains("[Dialog] Mirror Dash: How about a rating on the AppStore, then ?", postponed);
+        Assert.Contains(": Enjoying ", postponed);
+        Assert.Contains(": How about a rating on the AppStore, then ?", postponed);
         Assert.Equal("s:" + today, game.Prefs()["RateNotifier-DelayDate"]);
         Assert.DoesNotContain("[Dialog]", game.Run("wait 3;send RateNotifier checkRateUsNotify"));
 

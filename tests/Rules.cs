@@ -204,14 +204,14 @@ public class Rules
 
             ads.ShowInterstitial(results.Add);
             Engine.Step();
-            Assert.Equal(true, results.Last());
+            Assert.True(results.Last());
             Assert.True(ads.AdsLastSeen > DateTime.UtcNow.AddMinutes(-1));
 
             UnityPurchasing.MarkOwned("remove_ads");
             int owned = output.ToString().Length;
             Assert.True(store.IsInAppPurchased(eInAppType.RemoveAds));
             ads.ShowInterstitial(results.Add);
-            Assert.Equal(false, results.Last());
+            Assert.False(results.Last());
             Engine.RegisterScene(2, NAMES.SCENE_LEVEL_EGYPT, () => { });
             SceneManager.LoadScene(2);
             Engine.Step();

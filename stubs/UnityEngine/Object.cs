@@ -159,11 +159,6 @@ namespace UnityEngine
         {
             return Engine.ActiveObjects().Where(g => g.tag == tag).ToArray();
         }
-
-        public static GameObject Find(string name)
-        {
-            return Engine.ActiveObjects().FirstOrDefault(g => g.name == name);
-        }
     }
 
     public class Component : Object
@@ -250,8 +245,6 @@ namespace UnityEngine
 
         public Transform parent { get { return m_parent; } set { SetParent(value, true); } }
         public Transform root { get { return m_parent == null ? this : m_parent.root; } }
-        public int childCount { get { return m_children.Count; } }
-        public Transform GetChild(int index) { return m_children[index]; }
 
         public void SetParent(Transform newParent, bool worldPositionStays = true)
         {

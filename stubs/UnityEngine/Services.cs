@@ -107,7 +107,6 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime { get { return Engine.FrameTime; } }
-        public static float time { get { return (float)Engine.Time; } }
     }
 
     /// <summary>Mouse and keys for the coming frames, set by the host.</summary>
