@@ -5,7 +5,6 @@
 // passes the activator. LevelPercentage measures from x -5.35, where the level end meets the player;
 // the activator lies 6.5 units right of it, which with four end markers is the 2 x 13 units that
 // LevelPercentage.resetLevelPercentage takes off, so a restart measures the level as Start did.
-using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,7 +1,6 @@
 // The scenes' builders: in code, the objects, components, tags, layers and inspector references
 // that the game's scripts look up (no scene files). Art and audio are blank placeholders: a sprite
 // is a plain box, an audio source a clip name.
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.EventSystems;

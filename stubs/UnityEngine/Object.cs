@@ -47,7 +47,7 @@ namespace UnityEngine
         {
             var go = original as GameObject ?? (original as Component)?.gameObject;
             var map = new Dictionary<Object, Object>();
-            var clone = Engine.Clone(go, map);
+            Engine.Clone(go, map);
             return (T)map[original];
         }
 
