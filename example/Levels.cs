@@ -198,5 +198,7 @@ public static partial class Scenes
         buttons.PausePopup = pause;
         buttons.btnPause = Btn("BtnPause", canvas);
         buttons.btnLevelComplete = Btn("BtnLevelComplete", complete.levelCompletePopup);
+        var share = GameObject.FindGameObjectWithTag("GameManager").GetComponent<ShareManager>();
+        Btn("BtnShare", complete.levelCompletePopup).onClick.AddListener(() => share.shareScreenshot(type.ToString()));
     }
 }

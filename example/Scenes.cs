@@ -121,6 +121,10 @@ public static partial class Scenes
         analytics.AddComponent<AnalyticImplAppMetrica>();
         analytics.AddComponent<AnalyticsManager>();
         Manager("Localizator").AddComponent<Localizator>();
+        var notifier = Manager("RateNotifier");
+        notifier.AddComponent<NativeController>();
+        notifier.AddComponent<NativePopupManager>();
+        notifier.AddComponent<RateNotifier>();
     }
 
     /// <summary>The debug console: a debug button, a clear button, the log panel with its rows and counters.</summary>
@@ -248,11 +252,6 @@ public static partial class Scenes
         intro.AddComponent<Animator>().AddClip("PlayIntro", 5f,
             At(4f, "disableSkipIntroButton"), At(4.5f, "fadeMenu"), At(4.5f, "playMenuMusic"));
         intro.AddComponent<IntroManager>().skipIntroButton = Btn("BtnSkipIntro", intro, false);
-
-        var notifier = Obj("RateNotifier");
-        notifier.AddComponent<NativeController>();
-        notifier.AddComponent<NativePopupManager>();
-        notifier.AddComponent<RateNotifier>();
 
         Background(false, 0);
     }

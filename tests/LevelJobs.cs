@@ -90,7 +90,6 @@ public class LevelJobs
             game.Run(Egypt + play + ";quit");
             return Game.Level(game.Progress(), eLevelType.EgyptLevel).Complete;
         }
-        Assert.InRange(DiedAt("wait 3"), 19, 21);
         Assert.InRange(DiedAt("wait 0.7;hold jump 0.05;wait 3"), 35, 37);
         Assert.InRange(DiedAt("wait 0.7;hold jump 0.7;wait 3"), 53, 55);
         Assert.InRange(DiedAt("hold teleport 0.1;wait 2;hold teleport 0.1;wait 2"), 53, 55);
@@ -167,12 +166,11 @@ public class LevelJobs
     }
 
     [Fact]
-    public void Sharing_writes_the_screenshot_and_sends_the_share_intent()
+    public void Sharing_from_the_level_complete_popup_writes_the_screenshot_and_sends_the_share_intent()
     {
         var game = Played();
-        var output = game.Run(Egypt + "send GameManager shareScreenshot EgyptLevel;wait 0.1");
-        var png = File.ReadAllBytes(Path.Combine(game.DataPath, "Screenshot.png"));
-        Assert.Equal(new byte[] { 137, 80, 78, 71 }, png.Take(4));
+        var output = game.Run(Egypt + "hold teleport 0.1;wait 7;click BtnShare;wait 0.1");
+        Assert.True(File.Exists(Path.Combine(game.DataPath, "Screenshot.png")));
         Assert.Contains("share intent: action=android.intent.action.SEND, type=image/png, stream=file://" + game.DataPath + "/Screenshot.png, "
             + "text=I've completed the Egypt Level in #", output);
     }

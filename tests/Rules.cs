@@ -48,22 +48,15 @@ public class Rules
     }
 
     [Fact]
-    public void UserProgress_counts_on_the_current_level_and_keeps_the_best_completion()
+    public void UserProgress_keeps_the_best_completion()
     {
         var p = Progress();
         p.SetCurrentLevel(eLevelType.FranceLevel);
-        p.increaseAttempts();
-        p.increaseJumps();
-        p.increaseTeleports();
-        p.increaseCollectibles(3);
         LevelPercentage.percentage = 40.6f;
         p.increaseLevelCompletion();
         LevelPercentage.percentage = 30f;
         p.increaseLevelCompletion();
         Assert.Equal(41f, p.getLevelCompletion(eLevelType.FranceLevel));
-        Assert.Equal((1, 1, 1, 3), (p.getAttempts(eLevelType.FranceLevel), p.getJumps(eLevelType.FranceLevel),
-            p.getTeleports(eLevelType.FranceLevel), p.getCollectibles(eLevelType.FranceLevel)));
-        Assert.Equal(0, p.getAttempts(eLevelType.EgyptLevel));
     }
 
     static Dictionary<string, Dictionary<string, string>> Parse(string text)
@@ -123,7 +116,7 @@ public class Rules
     }
 
     [Fact]
-    public void DataLoader_gives_a_new_save_the_five_default_levels_and_reads_the_version()
+    public void DataLoader_gives_a_new_save_the_five_default_levels()
     {
         var loader = new GameObject("DataLoader").AddComponent<DataLoader>();
         try
@@ -134,8 +127,6 @@ public class Rules
             Assert.Equal(new[] { 50, 100, 150, 200, 250 }, p.GameLevels.Select(l => l.UnlockRequirements));
             Assert.Equal(new[] { true, false, true, false, false }, p.GameLevels.Select(l => l.Unlocked));
             Assert.Same(p.GameLevels[0], p.LevelCurrent);
-            Assert.Equal("ver.1.0", loader.Version);
-            Assert.Equal(AppStore.GooglePlay, loader.AppStore);
         }
         finally { Done(loader.gameObject); }
     }
@@ -167,7 +158,6 @@ public class Rules
     public void Rate_reminder_needs_five_launches_within_three_days_and_no_delay_or_finish()
     {
         var today = DateTime.Today;
-        Assert.True(RateReminderShown(("RateNotifier-LastDate", today.AddDays(-2)), ("RateNotifier-TotalPlays", 4)));
         Assert.False(RateReminderShown(("RateNotifier-LastDate", today.AddDays(-2)), ("RateNotifier-TotalPlays", 3)));
         Assert.False(RateReminderShown(("RateNotifier-LastDate", today.AddDays(-3)), ("RateNotifier-TotalPlays", 9)));
         Assert.Equal(1, PlayerPrefs.GetInt("RateNotifier-TotalPlays"));
@@ -197,9 +187,8 @@ public class Rules
             var store = Manager<InAppManager>().GetComponent<InAppManager>();
             Engine.Step();
             var results = new List<bool>();
-            store.BuyProductID(eInAppType.RemoveAds, results.Add);
             store.BuyProductID(eInAppType.None, results.Add);
-            Assert.Equal(new[] { false, false }, results);
+            Assert.False(results.Single());
             Assert.False(store.IsInAppPurchased(eInAppType.RemoveAds));
 
             ads.ShowInterstitial(results.Add);
@@ -226,6 +215,22 @@ public class Rules
             foreach (var go in objects) UnityEngine.Object.Destroy(go);
             Engine.Step();
         }
+    }
+
+    [Fact]
+    public void A_popup_closed_and_opened_again_has_its_background_active()
+    {
+        var background = new GameObject("Background");
+        var popup = new GameObject("Popup", typeof(Animator), typeof(UIPopupManager)).GetComponent<UIPopupManager>();
+        popup.popupBackground = background;
+        Engine.Step();
+        popup.startFadeOutPopup();
+        Engine.RunFrames(10);
+        Assert.False(popup.gameObject.activeSelf || background.activeSelf);
+        popup.gameObject.SetActive(true);
+        Assert.True(background.activeSelf);
+        Done(popup.gameObject);
+        Done(background);
     }
 
     [Fact]

@@ -6,14 +6,9 @@ using System.Linq;
 
 public class YandexAppMetricaConfig { }
 
-public interface IYandexAppMetrica
+public class AppMetrica
 {
-    void ReportEvent(string message, IDictionary<string, object> parameters);
-}
-
-public class AppMetrica : IYandexAppMetrica
-{
-    public static IYandexAppMetrica Instance { get; } = new AppMetrica();
+    public static AppMetrica Instance { get; } = new AppMetrica();
 
     public void ReportEvent(string message, IDictionary<string, object> parameters)
     {

@@ -103,7 +103,7 @@ namespace AppodealAds.Unity.Api
 {
     public static class Appodeal
     {
-        public enum LogLevel { None, Debug, Verbose }
+        public enum LogLevel { None, Debug }
 
         public const int INTERSTITIAL = 1;
         public const int BANNER = 2;

@@ -15,11 +15,11 @@ namespace UnityEngine.Purchasing.Extension
 
 namespace UnityEngine.Purchasing
 {
-    public enum AppStore { NotSpecified, GooglePlay, AmazonAppStore, AppleAppStore }
-    public enum ProductType { Consumable, NonConsumable, Subscription }
-    public enum PurchaseProcessingResult { Complete, Pending }
-    public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
-    public enum PurchaseFailureReason { PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid, UserCancelled, PaymentDeclined, DuplicateTransaction, Unknown }
+    public enum AppStore { NotSpecified, GooglePlay, AppleAppStore }
+    public enum ProductType { NonConsumable }
+    public enum PurchaseProcessingResult { Complete }
+    public enum InitializationFailureReason { }
+    public enum PurchaseFailureReason { PaymentDeclined }
 
     public interface IAppleExtensions : IStoreExtension
     {

@@ -159,7 +159,7 @@ namespace UnityEngine
             foreach (var g in Hierarchy(go).ToList())
             {
                 if (nowActive && g.activeInHierarchy) Wake(g);
-                else if (!nowActive && g.m_active) Sleep(g);
+                else if (!nowActive && (g == go || g.m_active)) Sleep(g);
             }
         }
 

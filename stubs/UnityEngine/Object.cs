@@ -167,7 +167,6 @@ namespace UnityEngine
 
         public GameObject gameObject { get { return m_gameObject; } }
         public Transform transform { get { return m_gameObject.transform; } }
-        public string tag { get { return m_gameObject.tag; } }
         public override string name { get { return m_gameObject.name; } set { m_gameObject.name = value; } }
 
         internal override bool IsDead { get { return m_destroyed || m_gameObject == null || m_gameObject.m_destroyed; } }

@@ -11,11 +11,11 @@ using System.Text.Json.Serialization;
 
 namespace UnityEngine
 {
-    public enum LogType { Error, Assert, Warning, Log, Exception }
+    public enum LogType { Error, Warning, Log, Exception }
     public enum KeyCode { None, Escape, T }
     public enum SystemLanguage { English, Russian, Unknown }
     public enum RuntimePlatform { Android, IPhonePlayer }
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+    public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
     public enum TextureFormat { RGB24 }
 
     [AttributeUsage(AttributeTargets.Field)]
