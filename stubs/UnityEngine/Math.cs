@@ -185,6 +185,5 @@ namespace UnityEngine
 
         /// <summary>Integers: min inclusive, max exclusive; equal bounds give min.</summary>
         public static int Range(int min, int max) { return max <= min ? min : s_random.Next(min, max); }
-
     }
 }
