@@ -2,9 +2,7 @@
 // eLevelType. The camera shows x -8.9..8.9 and y -5..5; the ground is a slab from y -0.2 to 0.2 on
 // layer 8, the player runs on its top side (or, mirrored, its bottom side) at x -6.35. Obstacles
 // all start at x 10 and scroll left; each one after the first is switched on when the one before it
-// passes the activator. LevelPercentage measures from x -5.35, where the level end meets the player;
-// the activator lies 6.5 units right of it, which with four end markers is the 2 x 13 units that
-// LevelPercentage.resetLevelPercentage takes off, so a restart measures the level as Start did.
+// passes the activator. LevelPercentage measures from x -5.35, where the level end meets the player.
 using UnityEngine;
 using UnityEngine.UI;
 

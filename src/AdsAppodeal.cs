@@ -95,22 +95,24 @@ public class AdsAppodeal : MonoBehaviour, AdsImplementation, IInterstitialAdList
     private IEnumerator WaitAdsResponseCoroutine(System.Action<bool> callback)
     {
         // This is created before Appodeal.show is called, so a close callback that fires at once
-        // still finds an object to mark.
-        m_responseAds = new ResponseAds();
+        // still finds an object to mark. Each coroutine keeps its own, so it reads its own result.
+        ResponseAds response = m_responseAds = new ResponseAds();
         // The loop polls once per frame until a close callback sets closed. If the SDK never
         // reports a close, the callback is never invoked.
-        while (!m_responseAds.closed)
+        while (!response.closed)
         {
             yield return m_waitForEndFrameCoroutine;
         }
         if (callback != null)
         {
-            Debug.Log("APPODEAL Ads: Ads Response Success: " + m_responseAds.Success);
-            callback(m_responseAds.Success);
+            Debug.Log("APPODEAL Ads: Ads Response Success: " + response.Success);
+            callback(response.Success);
         }
 
-        // Cleared so that late SDK callbacks with no pending show are ignored by the null checks.
-        m_responseAds = null;
+        // Cleared so that late SDK callbacks with no pending show are ignored by the null checks;
+        // a later show's object is left in place.
+        if (m_responseAds == response)
+            m_responseAds = null;
     }
 
     public void ShowBanner()

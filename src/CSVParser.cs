@@ -80,7 +80,9 @@ public class CSVParser
                         if (next_ch == '\n' || cursor == end)
                         {
                             count_rows++;
-                            m_list.Add(new List<string>(new_words));
+                            // A blank line (one empty field) holds no row.
+                            if (new_words.Count > 1 || new_words[0].Length > 0)
+                                m_list.Add(new List<string>(new_words));
                             new_words.Clear();
                         }
                     }
@@ -146,6 +148,10 @@ public class CSVParser
             }
         }
 
-        m_callback?.Invoke(parse);
+        // The callback is taken before it runs, so a fault inside it is not answered with a second
+        // call that reports null.
+        var callback = m_callback;
+        m_callback = null;
+        callback?.Invoke(parse);
     }
 }

@@ -46,6 +46,7 @@ public class ConsoleGUI : MonoBehaviour
     private Queue<CustomConsole.Message> m_lastMessage;
 
     private bool m_IsClearing;
+    private volatile bool m_redraw;
     private GUIStyle myGUIStyle = new GUIStyle();
 
     private void Awake()
@@ -107,18 +108,27 @@ public class ConsoleGUI : MonoBehaviour
 
     void OnMessageRecieve(Queue<CustomConsole.Message> message)
     {
-        // Only state 1 (log panel shown) redraws live; otherwise the latest queue is kept and
-        // drawn when that panel opens.
+        // Logs can arrive on any thread, so the latest queue is kept and drawn on the main thread:
+        // by Update while state 1 (log panel shown) is on, otherwise when that panel opens.
+        m_lastMessage = message;
         if (m_iter != 1)
         {
-            m_lastMessage = message;
             return;
         }
 
         // Skips redraws while OnClickClear is destroying rows.
         if (m_IsClearing) return;
 
-        FillGrid(message);
+        m_redraw = true;
+    }
+
+    void Update()
+    {
+        if (m_redraw)
+        {
+            m_redraw = false;
+            FillGrid(m_lastMessage);
+        }
     }
 
     /// <summary>
@@ -129,6 +139,10 @@ public class ConsoleGUI : MonoBehaviour
     private void FillGrid(Queue<CustomConsole.Message> message)
     {
         if (null == message) return;
+        // A copy taken under the queue's lock, so logs from other threads don't change it mid-draw.
+        Queue<CustomConsole.Message> copy;
+        lock (message) copy = new Queue<CustomConsole.Message>(message);
+        message = copy;
 
         m_AllLogCount = 0;
         m_ErrorCount  = 0;
@@ -156,6 +170,8 @@ public class ConsoleGUI : MonoBehaviour
         var iter = 0;
         foreach (var msg in message)
         {
+            // Rows hidden when the queue was shorter are shown again.
+            m_textList[iter].gameObject.SetActive(true);
             m_textList[iter].text =  msg.Log.Trim();
             m_AllLogCount         += 1;
 

@@ -37,7 +37,8 @@ public sealed class CustomConsole
 
     public static void ClearConsole()
     {
-        myLogQueue.Clear();
+        lock (myLogQueue)
+            myLogQueue.Clear();
     }
 
     private static void HandleLog(string logString, string stackTrace, LogType type)
@@ -46,11 +47,15 @@ public sealed class CustomConsole
         msg.Log        = string.Format("[{0}]:[{1}]:{2}\n", type, DateTime.Now, logString);
         msg.StackTrace = stackTrace;
         msg.Type       = type;
-        myLogQueue.Enqueue(msg);
-        // Once over the limit the oldest entries are dropped, so the 501st log evicts the first.
-        while (myLogQueue.Count > maxLines)
+        // Logs can arrive on any thread, so the queue is changed and read under its lock.
+        lock (myLogQueue)
         {
-            myLogQueue.Dequeue();
+            myLogQueue.Enqueue(msg);
+            // Once over the limit the oldest entries are dropped, so the 501st log evicts the first.
+            while (myLogQueue.Count > maxLines)
+            {
+                myLogQueue.Dequeue();
+            }
         }
 
         if (null != OnMessageEvent)

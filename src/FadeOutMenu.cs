@@ -11,11 +11,14 @@ public class FadeOutMenu : MonoBehaviour {
 
 	private Image[] m_images;
 	private Text[] m_txts;
+	private Color[] m_imageColors;
+	private Color[] m_txtColors;
 
 	void Awake () {
 		// Passing true includes inactive children, so elements enabled later also start
 		// transparent.
 		m_images = StartMenu.GetComponentsInChildren<Image>(true);
+		m_imageColors = System.Array.ConvertAll(m_images, i => i.color);
 		foreach (Image i in m_images) 
 		{
 			Color c = i.color;
@@ -23,6 +26,7 @@ public class FadeOutMenu : MonoBehaviour {
 		}
 
 		m_txts = StartMenu.GetComponentsInChildren<Text>(true);
+		m_txtColors = System.Array.ConvertAll(m_txts, t => t.color);
 		foreach (Text t in m_txts) 
 		{
 			Color txtC = t.color;
@@ -44,18 +48,20 @@ public class FadeOutMenu : MonoBehaviour {
 		{
 			elapsedTime += Time.deltaTime;
 
-			// Lerp clamps t at 1, so the last frame ends fully opaque even when elapsedTime passes
-			// duration. Every element ends pure white and loses its own RGB.
+			// Lerp clamps t at 1, so the last frame ends at full alpha even when elapsedTime passes
+			// duration. Each element keeps its own colour and fades to its own alpha.
 			Color newColor = Color.Lerp(Color.clear,Color.white, elapsedTime/duration);
 
 			for(int i = 0; i < m_images.Length; i++) 
 			{
-				m_images[i].color = newColor;
+				Color c = m_imageColors[i];
+				m_images[i].color = new Color(c.r,c.g,c.b,c.a * newColor.a);
 			}
 
 			for(int i = 0; i < m_txts.Length; i++) 
 			{
-				m_txts[i].color = newColor;
+				Color txtC = m_txtColors[i];
+				m_txts[i].color = new Color(txtC.r,txtC.g,txtC.b,txtC.a * newColor.a);
 			}
 			yield return new WaitForEndOfFrame();
 		}

@@ -44,8 +44,8 @@ public class GameManager : Singleton<GameManager> {
     }
 
     private void Update() {
-        // Delete save data - used for testing purposes only!
-        if (Input.GetKeyUp(KeyCode.T)) {
+        // Delete save data - used for testing purposes only, so development builds alone take it.
+        if (Debug.isDebugBuild && Input.GetKeyUp(KeyCode.T)) {
             PlayerPrefs.DeleteAll();
         }
     }

@@ -97,7 +97,7 @@ public class LevelPercentage : MonoBehaviour
         levelDistance += Vector2.Distance(transform.position, levelEnd.transform.position);
 
         //remove predisposed obstacles
-        levelDistance -= ((obstacleEnds.Length - 2) * 13);
+        levelDistance -= (obstacleEnds.Length * Vector2.Distance(transform.position, obstacleActivator.transform.position));
         levelPercentageTarget.position = new Vector2(levelDistance, 0);
         percentage = 0;
     }

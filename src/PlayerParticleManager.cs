@@ -63,8 +63,8 @@ public class PlayerParticleManager : MonoBehaviour
     {
         StartCoroutine(changeTeleportParticle(topSide));
         
-        // Trail y is mirrored like the player's position on a flip.
-        trailParticle.transform.position = new Vector3(transform.position.x, trailParticle.transform.position.y*-1, trailParticle.transform.position.z);
+        // Trail y is mirrored like the player's position on a flip; x stays at the back edge.
+        trailParticle.transform.position = new Vector3(transform.position.x - playerSpriteWidth, trailParticle.transform.position.y*-1, trailParticle.transform.position.z);
         trailParticleRenderer.material = (topSide) ? topParticleMaterial : bottomParticleMaterial;
         jumpParticleRenderer.material = (topSide) ? topParticleMaterial : bottomParticleMaterial;
         jumpParticle.transform.rotation = (topSide) ? Quaternion.Euler(-90, 0, 0) : Quaternion.Euler(90, 0, 0);

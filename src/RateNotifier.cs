@@ -65,13 +65,11 @@ public class RateNotifier : MonoBehaviour {
 
 	private void updateData()
 	{
-		// Across a month change, the gap is the days left in the stored month plus today's day.
-		// Example: stored 30 Jan, today 2 Feb gives (31-30)+2 = 3.
+		// Across a month change, the gap is the whole number of days between the dates.
+		// Example: stored 30 Jan, today 2 Feb gives 3.
 		if(currentDate.Year > lastDate.Year || currentDate.Month > lastDate.Month )
 		{
-			int daysInMonth = DateTime.DaysInMonth(lastDate.Year,lastDate.Month);
-
-			if ((daysInMonth - lastDate.Day) + currentDate.Day >= period) {
+			if ((currentDate - lastDate).Days >= period) {
 				lastDate = currentDate;
 				// The window restarts with this launch as its first play.
 				totalPlays = 1;
@@ -128,14 +126,13 @@ public class RateNotifier : MonoBehaviour {
 			
 			if(currentDate.Year > delayDate.Year || currentDate.Month > delayDate.Month ) 
 			{
-				int daysInMonth = DateTime.DaysInMonth(delayDate.Year,delayDate.Month); // Check if is it month of 30 or 31 days
-				
-				if ((daysInMonth - delayDate.Day) + currentDate.Day >= delayPeriod) 
+				if ((currentDate - delayDate).Days >= delayPeriod) 
 				{ // delay is 7 days by default
 					// Clearing the expired delay lets later checks skip the date parsing.
 					PlayerPrefs.SetString("RateNotifier-DelayDate", string.Empty);
 					return true;
 				}
+				return false;
 			}
 			else if (currentDate.Day - delayDate.Day >= delayPeriod) 
 			{ // delay is 7 days by default

@@ -29,6 +29,7 @@ public class ShareManager : MonoBehaviour {
 		screenTexture.Apply();
 		
 		byte [] dataToSave = screenTexture.EncodeToPNG();
+		Destroy(screenTexture);
 		
 		// A fixed file name means each share overwrites the previous screenshot.
 		string path = Application.persistentDataPath + '/' + imageName + ".png";

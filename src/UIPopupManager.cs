@@ -53,9 +53,8 @@ public class UIPopupManager : MonoBehaviour
 
     private void HideIfClickedOutside(GameObject panel)
     {
-        // The press is checked every frame while the button is held, so holding outside the panel
-        // starts a fade-out coroutine on each frame until the object deactivates.
-        if (deactivateClickOutside && Input.GetMouseButton(0) && panel.activeSelf &&
+        // Only the frame a press starts counts, so holding outside the panel starts one fade-out.
+        if (deactivateClickOutside && Input.GetMouseButtonDown(0) && panel.activeSelf &&
             !RectTransformUtility.RectangleContainsScreenPoint(
                 panel.GetComponent<RectTransform>(),
                 RectTransformUtility.WorldToScreenPoint(null, Input.mousePosition)))

@@ -31,6 +31,8 @@ public class UIRateMePopup : UIPopupManager
 
     public void OnClickStar(UIRateMeStar star)
     {
+		// A star tapped while a rating runs is ignored; Show clears the flag.
+		if (m_rated) return;
 		// This is set before the coroutine so the fade-out override sends no Close event after a
 		// rating.
 		m_rated = true;

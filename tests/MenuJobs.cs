@@ -106,9 +106,10 @@ public class MenuJobs
         }
         var game = new Game();
         game.Save(Due);
-        var rated = game.Run("wait 3;look;click Star3;wait 1;look;quit");
+        var rated = game.Run("wait 3;look;click Star3;click Star3;wait 1;look;quit");
         Assert.Contains("text RateMeText: Do you like the game? Rate it!", rated);
         var after = Split(rated, "> click Star3").Item2;
+        Assert.Equal(1, Count(after, "OpenURL"));
         Assert.Contains("[Application] OpenURL https://store.example/app", after);
         Assert.Contains("[Firebase] rate_me_click {intent=Rate, stars=3}", after);
         Assert.Contains("[AppMetrica] rate_me_click {intent=Rate, stars=3}", after);

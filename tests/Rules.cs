@@ -6,6 +6,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 /// <summary>The rules the jobs rest on, called in this process on the engine stand-in.</summary>
@@ -74,6 +75,7 @@ public class Rules
         Assert.Equal("say \"hi\"", table["English"]["q"]);
         Assert.Equal("two\nlines", table["English"]["n"]);
         Assert.Equal("d", table["Russian"]["n"]);
+        Assert.Equal("b", Parse("key,English\na,b\n\n")["English"]["a"]);
         Assert.Null(Parse("key,English\na,b,c\n"));
         Assert.Null(Parse(""));
     }
@@ -192,8 +194,9 @@ public class Rules
             Assert.False(store.IsInAppPurchased(eInAppType.RemoveAds));
 
             ads.ShowInterstitial(results.Add);
+            ads.ShowRewardVideo(results.Add);
             Engine.Step();
-            Assert.True(results.Last());
+            Assert.Equal(new[] { false, true, true }, results);
             Assert.True(ads.AdsLastSeen > DateTime.UtcNow.AddMinutes(-1));
 
             UnityPurchasing.MarkOwned("remove_ads");
@@ -231,6 +234,105 @@ public class Rules
         Assert.True(background.activeSelf);
         Done(popup.gameObject);
         Done(background);
+    }
+
+    [Fact]
+    public void Holding_a_press_outside_the_rate_popup_closes_it_once()
+    {
+        var output = new StringWriter();
+        var console = Console.Out;
+        var analytics = new GameObject("Analytics", typeof(AnalyticImplFirebase), typeof(AnalyticsManager));
+        var popup = new GameObject("RateMe", typeof(Animator), typeof(UIRateMePopup)).GetComponent<UIRateMePopup>();
+        popup.popupImage = new GameObject("Panel", typeof(RectTransform));
+        popup.popupBackground = new GameObject("Background");
+        popup.deactivateClickOutside = true;
+        try
+        {
+            Console.SetOut(output);
+            Input.mousePosition = new Vector3(5, 5, 0);
+            Input.mouseHeld = true;
+            Engine.RunFrames(5);
+            Input.mouseHeld = false;
+            Engine.RunFrames(10);
+            Assert.Equal(1, MenuJobs.Count(output.ToString(), "rate_me_click {intent=Close"));
+            Assert.False(popup.gameObject.activeSelf);
+        }
+        finally
+        {
+            Console.SetOut(console);
+            foreach (var go in new[] { analytics, popup.gameObject, popup.popupImage, popup.popupBackground }) UnityEngine.Object.Destroy(go);
+            Engine.Step();
+        }
+    }
+
+    [Fact]
+    public void The_menu_fades_in_to_its_own_colours()
+    {
+        var menu = new GameObject("Menu", typeof(Text));
+        var colour = new Color(1, 0, 0, 0.5f);
+        menu.GetComponent<Text>().color = colour;
+        var go = new GameObject("Fader");
+        go.SetActive(false);
+        var fader = go.AddComponent<FadeOutMenu>();
+        fader.StartMenu = menu;
+        go.SetActive(true);
+        Assert.Equal(0f, menu.GetComponent<Text>().color.a);
+        fader.fadeMenu();
+        Engine.RunFrames(70);
+        Assert.Equal(colour, menu.GetComponent<Text>().color);
+        Done(go);
+        Done(menu);
+    }
+
+    [Fact]
+    public void A_restart_measures_the_level_as_the_start_did()
+    {
+        GameObject At(string tag, float x)
+        {
+            var go = new GameObject(tag) { tag = tag };
+            go.transform.position = new Vector3(x, 0, 0);
+            return go;
+        }
+        var objects = new[] { At("ObstacleEnd", 10), At("LevelEnd", 20), At("LevelPercentageTarget", 0), At("Activator", 3) };
+        var percentage = new GameObject("LevelPercentage").AddComponent<LevelPercentage>();
+        percentage.obstacleActivator = objects[3];
+        Engine.Step();
+        float atStart = objects[2].transform.position.x;
+        percentage.resetLevelPercentage();
+        Assert.Equal(atStart, objects[2].transform.position.x);
+        foreach (var go in objects) UnityEngine.Object.Destroy(go);
+        Done(percentage.gameObject);
+    }
+
+    [Fact]
+    public void The_console_shows_every_row_again_after_it_was_switched_off_and_on()
+    {
+        var root = new GameObject("Console");
+        root.SetActive(false);
+        var console = root.AddComponent<ConsoleGUI>();
+        console.btnDebug = new GameObject("BtnDebug", typeof(Button)).GetComponent<Button>();
+        console.btnClear = new GameObject("BtnClear", typeof(Button)).GetComponent<Button>();
+        console.panelList = new List<GameObject> { new GameObject("LogPanel"), new GameObject("StatsPanel") };
+        console.ContentGrid = new GameObject("Grid").transform;
+        console.txtElementPrefab = new GameObject("Row", typeof(Text));
+        root.SetActive(true);
+        Engine.Step();
+        console.btnDebug.onClick.Invoke();
+        Debug.Log("a");
+        Debug.Log("b");
+        Debug.Log("c");
+        Engine.Step();
+        root.SetActive(false);
+        root.SetActive(true);
+        Debug.Log("d");
+        Engine.Step();
+        Debug.Log("e");
+        Engine.Step();
+        Assert.Equal(new[] { "d", "e" },
+            console.ContentGrid.Cast<Transform>().Where(t => t.gameObject.activeSelf).Select(t => t.GetComponent<Text>().text.Split(':').Last()));
+        foreach (var go in console.panelList.Concat(new[] { console.btnDebug.gameObject, console.btnClear.gameObject, console.ContentGrid.gameObject, console.txtElementPrefab }))
+            UnityEngine.Object.Destroy(go);
+        Done(root);
     }
 
     [Fact]

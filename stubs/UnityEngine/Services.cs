@@ -115,10 +115,19 @@ namespace UnityEngine
         private static readonly HashSet<KeyCode> s_released = new HashSet<KeyCode>();
         private static long s_releasedFrame = -1;
 
-        public static bool mouseHeld { get; set; }
+        private static bool s_mouseHeld;
+        private static long s_pressedFrame = -1;
+
+        /// <summary>Set by the host; a press that starts now is reported as down during the next frame.</summary>
+        public static bool mouseHeld
+        {
+            get { return s_mouseHeld; }
+            set { if (value && !s_mouseHeld) s_pressedFrame = Engine.Frame + 1; s_mouseHeld = value; }
+        }
         public static Vector3 mousePosition { get; set; }
 
         public static bool GetMouseButton(int button) { return button == 0 && mouseHeld; }
+        public static bool GetMouseButtonDown(int button) { return GetMouseButton(button) && s_pressedFrame == Engine.Frame; }
 
         /// <summary>Releases a key: GetKeyUp reports it during the next frame.</summary>
         public static void ReleaseKey(KeyCode key)
