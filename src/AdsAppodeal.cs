@@ -175,7 +175,7 @@ public class AdsAppodeal : MonoBehaviour, AdsImplementation, IInterstitialAdList
         Debug.Log("APPODEAL Ads: Banner clicked!");
     }
     #endregion
-    #region reward_CALLBACKS
+    #region REWARDED_VIDEO_CALLBACKS
 
     public void onRewardedVideoLoaded()
     {

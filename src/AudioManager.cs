@@ -136,7 +136,7 @@ public class AudioManager : MonoBehaviour
     /// Lowers AudioListener.volume from 1 to 0 over duration; sceneTransition runs it before a
     /// load.
     /// </summary>
-    public static IEnumerator fadeInVolume(float duration) {
+    public static IEnumerator fadeOutVolume(float duration) {
         float elapsedTime = 0f;
         while (elapsedTime <= duration) {
             elapsedTime += Time.deltaTime;
@@ -148,7 +148,7 @@ public class AudioManager : MonoBehaviour
     /// <summary>
     /// Raises AudioListener.volume from 0 back to 1; run on each scene load to undo the lowering.
     /// </summary>
-    public static IEnumerator fadeOutVolume(float duration) {
+    public static IEnumerator fadeInVolume(float duration) {
         float elapsedTime = 0f;
         while (elapsedTime <= duration) {
             elapsedTime += Time.deltaTime;

@@ -36,10 +36,10 @@ public class FadeOutMenu : MonoBehaviour {
 
 	public void fadeMenu () {
 		
-		StartCoroutine(fadeOutImages());
+		StartCoroutine(fadeInImages());
 	}
 
-	IEnumerator fadeOutImages () 
+	IEnumerator fadeInImages () 
 	{
 		float elapsedTime = 0.0f;
 		float duration = 1f;

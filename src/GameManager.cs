@@ -52,7 +52,7 @@ public class GameManager : Singleton<GameManager> {
 
     private void OnLevelWasLoaded(int sceneIndex) {
         // Restores the volume that sceneTransition faded down before the load.
-        StartCoroutine(AudioManager.fadeOutVolume(sceneFadeTime));
+        StartCoroutine(AudioManager.fadeInVolume(sceneFadeTime));
 
         // The loading screen is shown without a fade-in.
         if (sceneIndex != 0) {
@@ -108,7 +108,7 @@ public class GameManager : Singleton<GameManager> {
     public IEnumerator sceneTransition(int sceneIndex) {
         if (!changingScene) {
             changingScene = true;
-            StartCoroutine(AudioManager.fadeInVolume(sceneFadeTime));
+            StartCoroutine(AudioManager.fadeOutVolume(sceneFadeTime));
             screenFader.BeginFade(1, sceneFadeSpeed);
             yield return new WaitForSeconds(sceneFadeTime);
             // Reads the active index before LoadScene, while it still names the scene being left.

@@ -82,16 +82,16 @@ public class Localizator : Singleton<Localizator>
         return result;
     }
 
-    public static string Get(string index)
+    public static string Get(string key)
     {
         CheckDictionary();
-        if (!phrases.ContainsKey(index))
+        if (!phrases.ContainsKey(key))
         {
             // Missing keys return the key itself, so absent text shows its key rather than
             // failing.
-            return index;
+            return key;
         }
-        return phrases[index];
+        return phrases[key];
     }
 
     public static void Refresh()

@@ -10,11 +10,11 @@ public class UILockedPopup : UIPopupManager
     /// Listeners are replaced on every Show, so only the latest callback runs. When callback is
     /// null, the button only closes the popup.
     /// </summary>
-    public void Show(string btxt, string message, System.Action callback)
+    public void Show(string buttonText, string message, System.Action callback)
     {
         gameObject.SetActive(true);
         lockedLevelPopupText.text = message;
-        btnOk.GetComponentInChildren<Text>().text = btxt;
+        btnOk.GetComponentInChildren<Text>().text = buttonText;
         btnOk.onClick.RemoveAllListeners();
         btnOk.onClick.AddListener(() =>
         {

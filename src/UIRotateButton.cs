@@ -10,7 +10,7 @@ public class UIRotateButton : MonoBehaviour
     /// </summary>
     private void Update()
     {
-        var isLeft = leftRotation ? 1 : -1;
-        transform.Rotate(new Vector3(0, 0, speed*isLeft));
+        var direction = leftRotation ? 1 : -1;
+        transform.Rotate(new Vector3(0, 0, speed*direction));
     }
 }

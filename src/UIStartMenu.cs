@@ -62,9 +62,9 @@ public class UIStartMenu : MonoBehaviour {
 		// Rating prompt shows only if the game is not yet rated, the current level is France or
 		// Japan type, and the Japan level is unlocked.
 		if (userProgress != null && !userProgress.GameIsRated) {
-			var isJproUnlocked = userProgress.isLevelUnlocked(eLevelType.JapanLevel);
+			var isJapanUnlocked = userProgress.isLevelUnlocked(eLevelType.JapanLevel);
 			if (userProgress.LevelCurrent.Type == eLevelType.FranceLevel || userProgress.LevelCurrent.Type == eLevelType.JapanLevel) {
-				if (isJproUnlocked) {
+				if (isJapanUnlocked) {
 					ratemePopup.Show();
 				}
 			}
