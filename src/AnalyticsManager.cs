@@ -25,8 +25,7 @@ public class AnalyticsManager : Singleton<AnalyticsManager>
 
     IEnumerator CheckEvent(AnalyticEvent aEvent)
     {
-        WaitForEndOfFrame coroutine = new WaitForEndOfFrame();
-        yield return coroutine;
+        yield return new WaitForEndOfFrame();
 
         // Only these event types are dispatched. Any other subclass falls through every branch and
         // is silently dropped.

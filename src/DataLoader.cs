@@ -133,7 +133,7 @@ public class DataLoader : Singleton<DataLoader>
                 m_version = "ver." + version;
             }
 
-            return m_version.ToString();
+            return m_version;
         }
     }
 

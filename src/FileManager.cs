@@ -54,10 +54,9 @@ public class FileManager
         var     xmlserializer = new XmlSerializer(typeof(T));
         using (TextReader reader = new StringReader(data))
         {
-            xmlserializer = new XmlSerializer(typeof(T));
             // Malformed XML or XML of another type makes Deserialize throw
             // InvalidOperationException.
-            ret = ((T)xmlserializer.Deserialize(reader));
+            ret = (T)xmlserializer.Deserialize(reader);
         }
 
         return ret;

@@ -49,7 +49,7 @@ public class LevelControl : Singleton<LevelControl> {
             float width = img.GetComponent<SpriteRenderer>().sprite.bounds.size.x;
             float height = img.GetComponent<SpriteRenderer>().sprite.bounds.size.y;
             // Orthographic size 5 at 1920x1080 gives 10 world units high and about 17.78 wide.
-            float worldScreenHeight = (float)(Camera.main.orthographicSize * 2);
+            float worldScreenHeight = Camera.main.orthographicSize * 2;
             float worldScreenWidth = worldScreenHeight / Screen.height * Screen.width;
 
             // The first image is stretched to fill the screen; the rest scale uniformly by width
@@ -135,7 +135,7 @@ public class LevelControl : Singleton<LevelControl> {
         if (resumeCountdownText.gameObject.activeSelf) {
             resumeCountdownText.gameObject.SetActive(false);
             // The countdown text is set back to "3" for the next resume.
-            resumeCountdownText.GetComponent<Text>().text = "3";
+            resumeCountdownText.text = "3";
         }
         Debug.Log("Pausing the game.");
         gameRunning = false;

@@ -26,6 +26,6 @@ public class NativeDialog {
     /// dialog is not kept.
     /// </summary>
     public void init() {
-        AndroidDialog dialogPopup = AndroidDialog.Create(title, message, yesButton, noButton, yesButtonCallbacks, noButtonCallbacks);
+        AndroidDialog.Create(title, message, yesButton, noButton, yesButtonCallbacks, noButtonCallbacks);
     }
 }

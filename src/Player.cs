@@ -415,7 +415,7 @@ public class Player : MonoBehaviour
         anim.SetTrigger(expandAnimHash);
         topSide = !topSide;
         spriteRender.sprite = (topSide) ? topCharacter : bottomCharacter;
-        spriteRender.flipY = (topSide) ? false : true;
+        spriteRender.flipY = !topSide;
         particleManager.switchSide(topSide);
         // Mirroring y relies on the track being symmetric about y = 0.
         transform.position = new Vector2(transform.position.x, transform.position.y * -1);

@@ -98,7 +98,7 @@ public class RateNotifier : MonoBehaviour {
 	{
 		if(PlayerPrefs.GetInt("RateNotifier-Finished") == 0) 
 		{
-			notifierEnabled = checkDelay() ? true : false; // if all Cases are True, enable the notifier
+			notifierEnabled = checkDelay(); // if all Cases are True, enable the notifier
 		}
 		else
 		{

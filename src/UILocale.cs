@@ -44,15 +44,13 @@ public class UILocale : MonoBehaviour {
 
     void UpdateLabel() {
 
-        string text = GetText();
-        Set(text);
+        Set(GetText());
 
     }
 
     public string GetText() {
 
-        string txt = Localizator.Get(key);
-        return txt;
+        return Localizator.Get(key);
 
     }
 
