@@ -85,17 +85,17 @@ public class AudioManager : MonoBehaviour
     /// </summary>
     public static void playLevelBGMusic(int sceneIndex) {
         if (backgroundMusicEnabled) {
-            if (sceneIndex == 1) {
+            if (sceneIndex == (int)eSceneType.MainMenu) {
                 menuMusic.Play();
-            } else if (sceneIndex == 2) {
+            } else if (sceneIndex == (int)eSceneType.EgyptLevel) {
                 egyptBGMusic.Play();
-            } else if (sceneIndex == 3) {
+            } else if (sceneIndex == (int)eSceneType.JapanLevel) {
                 japanBGMusic.Play();
-            } else if (sceneIndex == 4) {
+            } else if (sceneIndex == (int)eSceneType.FranceLevel) {
                 franceBGMusic.Play();
-            } else if (sceneIndex == 5) {
+            } else if (sceneIndex == (int)eSceneType.ItalyLevel) {
                 italyBGMusic.Play();
-            } else if (sceneIndex == 6) {
+            } else if (sceneIndex == (int)eSceneType.BritainLevel) {
                 britainBGMusic.Play();
             }
         }
@@ -104,21 +104,21 @@ public class AudioManager : MonoBehaviour
     public static void stopLevelBGMusic(int sceneIndex) {
         // Kept apart from the chain below so that leaving the menu also cuts a still-running intro
         // track.
-        if (sceneIndex == 1) {
+        if (sceneIndex == (int)eSceneType.MainMenu) {
             menuMusic.Stop();
             if (introMusic.isPlaying) {
                 introMusic.Stop();
             }
         }
-        if (sceneIndex == 2) {
+        if (sceneIndex == (int)eSceneType.EgyptLevel) {
             egyptBGMusic.Stop();
-        } else if (sceneIndex == 3) {
+        } else if (sceneIndex == (int)eSceneType.JapanLevel) {
             japanBGMusic.Stop();
-        } else if (sceneIndex == 4) {
+        } else if (sceneIndex == (int)eSceneType.FranceLevel) {
             franceBGMusic.Stop();
-        } else if (sceneIndex == 5) {
+        } else if (sceneIndex == (int)eSceneType.ItalyLevel) {
             italyBGMusic.Stop();
-        } else if (sceneIndex == 6) {
+        } else if (sceneIndex == (int)eSceneType.BritainLevel) {
             britainBGMusic.Stop();
         }
     }

@@ -54,7 +54,7 @@ public class BackgroundPool {
                 yield return new WaitForSeconds(secondsDelayBetweenSpawns);
                 
                 // Outside the menu scene, spawning waits while the game is not running.
-                if (SceneManager.GetActiveScene().buildIndex != 1) { 
+                if (SceneManager.GetActiveScene().buildIndex != (int)eSceneType.MainMenu) { 
                     while (!LevelControl.gameRunning) {
                         yield return new WaitForEndOfFrame();
                     }

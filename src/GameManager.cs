@@ -38,7 +38,7 @@ public class GameManager : Singleton<GameManager> {
 
     private void Start() {
         // Scene 0 is the loading screen; after 2 s it moves on to the menu.
-        if (SceneManager.GetActiveScene().buildIndex == 0) {
+        if (SceneManager.GetActiveScene().buildIndex == (int)eSceneType.LoadScene) {
             StartCoroutine(loadingScreenTransition());
         }
     }
@@ -55,17 +55,17 @@ public class GameManager : Singleton<GameManager> {
         StartCoroutine(AudioManager.fadeInVolume(sceneFadeTime));
 
         // The loading screen is shown without a fade-in.
-        if (sceneIndex != 0) {
+        if (sceneIndex != (int)eSceneType.LoadScene) {
             screenFader.BeginFade(-1, sceneFadeSpeed);
         }
 
-        if (sceneIndex == 1) {
+        if (sceneIndex == (int)eSceneType.MainMenu) {
             m_startMenu = FindObjectOfType<UIStartMenu>();
             // Level buttons are cached here; updateUILevelSelectMenu depends on the menu scene
             // having loaded first.
             m_levelButtons = m_startMenu.btnLevels;
         }
-        else if (sceneIndex > 1) {
+        else if (sceneIndex > (int)eSceneType.MainMenu) {
             AudioManager.playLevelBGMusic(sceneIndex);
         }
 
@@ -86,7 +86,7 @@ public class GameManager : Singleton<GameManager> {
 
     private IEnumerator loadingScreenTransition() {
         yield return new WaitForSeconds(loadingScreenDuration);
-        StartCoroutine(sceneTransition(1));
+        StartCoroutine(sceneTransition((int)eSceneType.MainMenu));
     }
 
     /// <summary>
@@ -120,7 +120,7 @@ public class GameManager : Singleton<GameManager> {
 
     public void startMainMenuLevel(CallbackAfterTransition callback = null) {
         IntroManager.playIntro = false;
-        StartCoroutine(sceneTransition(1));
+        StartCoroutine(sceneTransition((int)eSceneType.MainMenu));
         // Set after the coroutine starts; the load is still at least 0.5 s away, so the callback
         // is in place before OnLevelWasLoaded.
         callbackAfterSceneTransition = callback;

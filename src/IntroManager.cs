@@ -64,6 +64,6 @@ public class IntroManager : MonoBehaviour
     }
 
     public void playMenuMusic() {
-        AudioManager.playLevelBGMusic(1);
+        AudioManager.playLevelBGMusic((int)eSceneType.MainMenu);
     }
 }

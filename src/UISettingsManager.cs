@@ -37,7 +37,7 @@ public class UISettingsManager : MonoBehaviour {
 	public void enableBackgroundMusic() {
 		PlayerPrefs.SetInt("Music", 1);
 		AudioManager.backgroundMusicEnabled = true;
-		AudioManager.playLevelBGMusic(1);
+		AudioManager.playLevelBGMusic((int)eSceneType.MainMenu);
 		StartCoroutine(playButtonAnimation(bgMusicOff, bgMusicOn));
 	}
 
@@ -45,7 +45,7 @@ public class UISettingsManager : MonoBehaviour {
 		// Off is stored as -1 and on as 1 under the same key.
 		PlayerPrefs.SetInt("Music", -1);
 		AudioManager.backgroundMusicEnabled = false;
-		AudioManager.stopLevelBGMusic(1);
+		AudioManager.stopLevelBGMusic((int)eSceneType.MainMenu);
 		StartCoroutine(playButtonAnimation(bgMusicOn, bgMusicOff));
 	}
 

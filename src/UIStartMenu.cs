@@ -74,7 +74,7 @@ public class UIStartMenu : MonoBehaviour {
 	void Update() {
 		// Back handling applies only in the scene at build index 1. The first press shows a
 		// warning; a second press before the countdown ends quits.
-		if (m_scene.buildIndex == 1 && Input.GetKeyUp(KeyCode.Escape)) {
+		if (m_scene.buildIndex == (int)eSceneType.MainMenu && Input.GetKeyUp(KeyCode.Escape)) {
 			androidBackButtonClickCount++;
 			
 			if (androidBackButtonClickCount == 1) {
