@@ -34,7 +34,6 @@ public class CSVParser
 
         int cursor = 0;
         List<string> new_words = new List<string>();
-        int count_rows = 0;
         StringBuilder word_builder = new StringBuilder(string.Empty);
         bool parse_str = false;
         while (cursor < end)
@@ -79,7 +78,6 @@ public class CSVParser
                         word_builder.Length = 0;
                         if (next_ch == '\n' || cursor == end)
                         {
-                            count_rows++;
                             // A blank line (one empty field) holds no row.
                             if (new_words.Count > 1 || new_words[0].Length > 0)
                                 m_list.Add(new List<string>(new_words));
